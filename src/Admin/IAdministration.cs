@@ -5,6 +5,8 @@ namespace SmartcardInterfaceTool.Admin
 {
     /// <summary>
     /// Admin calls to the web service. Writes report failure as null or false, not as exceptions.
+    /// Backend operations for customers, accounts, users and roles; every call is asynchronous and
+    /// returns the backend's result.
     /// </summary>
     public interface IAdministration
     {
@@ -17,6 +19,10 @@ namespace SmartcardInterfaceTool.Admin
         Task<bool> IsUserNameTakenAsync(string userName);
         Task<User> AddUserAsync(User user);
         Task<User> UpdateUserAsync(User user);
+        /// <summary>
+        /// Two password calls exist so a user changing their own password can be told apart from an
+        /// operator changing someone else's.
+        /// </summary>
         Task<bool> ChangeCurrentUserPasswordAsync(string userName, string newPassword);
         Task<bool> ChangeOtherUserPasswordAsync(string userName, string newPassword);
         Task<bool> DeleteUserAsync(string userName);
@@ -29,6 +35,10 @@ namespace SmartcardInterfaceTool.Admin
         Task<bool> DeleteCustomerAsync(string customerID);
 
         Task<IEnumerable<Account>> GetCustomerAccountsAsync(string customerID);
+        /// <summary>
+        /// Narrows a customer's accounts to those the named user may reach, unlike
+        /// GetCustomerAccountsAsync which returns all of them.
+        /// </summary>
         Task<IEnumerable<Account>> GetCustomerAccountsAccessibleByUserAsync(string customerID, string userName);
         Task<Account> GetAccountAsync(string accountID);
         Task<Account> AddAccountAsync(Account account);
@@ -44,6 +54,10 @@ namespace SmartcardInterfaceTool.Admin
         /// Adding to an account or role reports success as true and any error status as false.
         /// </summary>
         Task<bool> AddUserToAccountAsync(string userName, string accountID);
+        /// <summary>
+        /// Unlike its neighbours this member and RemoveUserFromRole lack the Async suffix, yet both
+        /// still return a Task.
+        /// </summary>
         Task<bool> RemoveUserFromAccount(string userName, string accountID);
 
         Task<bool> AddUserToRoleAsync(string userName, string role);

@@ -9,7 +9,7 @@ namespace SmartcardInterfaceTool.Admin
     {
         public static void Run()
         {
-            AdminClient admin = new AdminClient("https://admin.cardportal.example");
+            AdminClient admin = new AdminClient(Program.ServiceAddress);
 
             var task = admin.GetCustomersAsync();
             // Result blocks until done and wraps any failure in AggregateException.

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace SmartcardInterfaceTool.Admin
 {
@@ -26,10 +27,9 @@ namespace SmartcardInterfaceTool.Admin
         }
 
         /// <summary>
-        /// async void: exceptions cannot be awaited by the caller and end up on the synchronization
-        /// context.
+        /// Returns the running call as a Task, so the caller can wait for it and see its exceptions.
         /// </summary>
-        public static async void TestMethod(IAdministration admin, AdminMethods method, string parm1, string parm2, CancellationToken token)
+        public static async Task TestMethod(IAdministration admin, AdminMethods method, string parm1, string parm2, CancellationToken token)
         {
             switch (method)
             {
@@ -76,8 +76,11 @@ namespace SmartcardInterfaceTool.Admin
 
                     break;
                 case AdminMethods.GetUsersForAccountAsync:
-                    // Prints the sequence's type name, not the users.
-                    Console.WriteLine(await admin.GetUsersForAccountAsync(parm1));
+                    foreach (User u in await admin.GetUsersForAccountAsync(parm1))
+                    {
+                        Console.WriteLine(u);
+                        Console.WriteLine();
+                    }
                     break;
                 case AdminMethods.UserCanAccessAccount:
                     Console.WriteLine(await admin.UserCanAccessAccount(parm1, parm2));
