@@ -27,8 +27,7 @@ namespace SmartcardInterfaceTool.Admin
         }
 
         /// <summary>
-        /// Returns null for a rejected login, not AuthResult.NotAuthorized, so callers must check
-        /// for null.
+        /// Returns AuthResult.NotAuthorized for a rejected login.
         /// </summary>
         public async Task<AuthResult> AuthenticateUserAsync(string userName, string password)
         {
@@ -46,7 +45,7 @@ namespace SmartcardInterfaceTool.Admin
                 if (responseBody != null)
                     return JsonConvert.DeserializeObject<AuthResult>(responseBody);
             }
-            return null;
+            return AuthResult.NotAuthorized;
         }
 
         /// <summary>
