@@ -128,19 +128,20 @@ namespace SmartcardInterfaceTool.Repository
         }
 
         /// <summary>
-        /// Each readable .smt file under the working directory replaces the list, so only the last
-        /// file read is returned, not a union.
+        /// Replaces the local list with the images of every readable .smt file under the working
+        /// directory, keeping one copy of each image ID.
         /// </summary>
         public IEnumerable<CardImageTag> LoadOfflineImages()
         {
             DirectoryInfo workingDirectory = new DirectoryInfo(Directory.GetCurrentDirectory());
             var files = workingDirectory.GetFiles($"*{SmtFileExtension}", SearchOption.AllDirectories);
+            _localImageList = new List<CardImage>();
             foreach (var file in files)
             {
                 try
                 {
                     string json = File.ReadAllText(file.FullName);
-                    _localImageList = JsonConvert.DeserializeObject<List<CardImage>>(json);
+                    _localImageList = _localImageList.Concat(JsonConvert.DeserializeObject<List<CardImage>>(json)).Distinct().ToList<CardImage>();
                 }
                 catch
                 {

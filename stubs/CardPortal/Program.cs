@@ -57,7 +57,8 @@ namespace SmartcardInterfaceTool.CardPortal
             ("10", Setup("S1", "LG vended prices", "LG", "Vended", "alice", 0xC5)),
             ("10", Setup("S2", "LG OPL cycles", "LG", "OPL", "admin", 0xC5)),
             ("10", Setup("S3", "Maytag vended prices", "Maytag", "Vended", "alice", 0xB9)),
-            ("20", Setup("S4", "Wascomat pier setup", "Wascomat", "Vended", "bob", 0xC8))
+            ("20", Setup("S4", "LG pier prices", "LG", "Vended", "bob", 0xC5)),
+            ("20", Setup("S5", "Wascomat pier setup", "Wascomat", "Vended", "bob", 0xC8))
         };
 
         /// <summary>
