@@ -117,6 +117,16 @@ namespace SmartcardInterfaceTool.CardPortal
             return _accounts.FirstOrDefault(a => a.AccountID == id);
         }
 
+        private static IResult Replace<T>(List<T> list, Predicate<T> match, T item)
+        {
+            int index = list.FindIndex(match);
+            if (index < 0)
+                return Results.NotFound();
+
+            list[index] = item;
+            return Results.Ok(item);
+        }
+
         private string NewID()
         {
             return (_nextID++).ToString();
@@ -213,13 +223,8 @@ namespace SmartcardInterfaceTool.CardPortal
             app.MapGet("/api/customers/{id}", (string id) => FindCustomer(id) is Customer customer ? Results.Ok(customer) : Results.NotFound());
             app.MapPut("/api/customers/{id}", (string id, Customer customer) =>
             {
-                int index = _customers.FindIndex(c => c.CustomerID == id);
-                if (index < 0)
-                    return Results.NotFound();
-
                 customer.CustomerID = id;
-                _customers[index] = customer;
-                return Results.Ok(customer);
+                return Replace(_customers, c => c.CustomerID == id, customer);
             });
             app.MapDelete("/api/customers/{id}", (string id) => _customers.RemoveAll(c => c.CustomerID == id) > 0 ? Results.Ok() : Results.NotFound());
             app.MapGet("/api/customers/{id}/users", (string id) =>
@@ -241,13 +246,8 @@ namespace SmartcardInterfaceTool.CardPortal
             app.MapGet("/api/accounts/{id}", (string id) => FindAccount(id) is Account account ? Results.Ok(account) : Results.NotFound());
             app.MapPut("/api/accounts/{id}", (string id, Account account) =>
             {
-                int index = _accounts.FindIndex(a => a.AccountID == id);
-                if (index < 0)
-                    return Results.NotFound();
-
                 account.AccountID = id;
-                _accounts[index] = account;
-                return Results.Ok(account);
+                return Replace(_accounts, a => a.AccountID == id, account);
             });
             app.MapDelete("/api/accounts/{id}", (string id) =>
             {
