@@ -189,16 +189,14 @@ namespace SmartcardInterfaceTool.CardPortal
             });
             app.MapPut("/api/users/{name}", (string name, User user) =>
             {
-                int index = _users.FindIndex(u => u.UserName == name);
-                if (index < 0)
+                if (FindUser(name) == null)
                     return Results.NotFound();
 
                 if (user.NewPassword != null)
                     _passwords[name] = user.NewPassword;
                 user.UserName = name;
                 user.NewPassword = null;
-                _users[index] = user;
-                return Results.Ok(user);
+                return Replace(_users, u => u.UserName == name, user);
             });
             app.MapDelete("/api/users/{name}", (string name) =>
             {
