@@ -71,7 +71,8 @@ namespace SmartcardInterfaceTool.SmartCard
 
         /// <summary>
         /// Values match AllCardTypes where a name exists, so a cast between the two enums keeps the
-        /// meaning. Blank and WascomatXOver have no AllCardTypes name.
+        /// meaning. Blank and WascomatXOver have no AllCardTypes name, and Unassigned shares 0xFF
+        /// with ReflashReader.
         /// </summary>
         public enum SetupCardTypeID : byte
         {
@@ -110,8 +111,8 @@ namespace SmartcardInterfaceTool.SmartCard
         public static string GetCardTypeName(SetupCardTypeID id)
         {
             // Blank gives "0" and WascomatXOver gives "201", because those values are not in
-            // AllCardTypes.
-            return GetCardTypeName(((AllCardTypes)id).ToString());
+            // AllCardTypes. Unassigned keeps its own name, as 0xFF there is ReflashReader.
+            return GetCardTypeName(id == SetupCardTypeID.Unassigned ? id.ToString() : ((AllCardTypes)id).ToString());
         }
 
         /// <summary>
