@@ -11,9 +11,8 @@ namespace SmartcardInterfaceTool.Admin
         {
             AdminClient admin = new AdminClient(Program.ServiceAddress);
 
-            var task = admin.GetCustomersAsync();
             // Result blocks until done and wraps any failure in AggregateException.
-            foreach (Customer c in task.Result)
+            foreach (Customer c in admin.GetCustomersAsync().Result)
             {
                 Console.WriteLine(c);
                 Console.WriteLine();

@@ -81,7 +81,7 @@ namespace SmartcardInterfaceTool.Repository
         public async Task DownloadImages(CardImageTag[] selectedImageTags, Action<IEnumerable<CardImageTag>> callback)
         {
             string[] ids = (from t in selectedImageTags select t.CardImageID).ToArray<string>();
-            IEnumerable<CardImage> images = await _cardImageProvider.DownloadImagesAsync(ids.ToArray<string>());
+            IEnumerable<CardImage> images = await _cardImageProvider.DownloadImagesAsync(ids);
 
             if (images != null)
             {

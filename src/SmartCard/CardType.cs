@@ -121,8 +121,6 @@ namespace SmartcardInterfaceTool.SmartCard
         /// </summary>
         public static string GetCardTypeName(string typeName)
         {
-            String displayName;
-
             // Insert a space before each uppercase letter
             for (int i = 1; i < typeName.Length; i++)
             {
@@ -133,9 +131,7 @@ namespace SmartcardInterfaceTool.SmartCard
                 }
             }
 
-            displayName = typeName;
-
-            return displayName;
+            return typeName;
         }
     }
 }
