@@ -48,7 +48,7 @@ namespace SmartcardInterfaceTool.Admin
         /// <summary>
         /// Returns whether the user may use the account; both IDs go into the request path.
         /// </summary>
-        Task<bool> UserCanAccessAccount(string userName, string accoutID);
+        Task<bool> UserCanAccessAccount(string userName, string accountID);
 
         /// <summary>
         /// Adding to an account or role reports success as true and any error status as false.
