@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Hosting;
 using SmartcardInterfaceTool.Admin;
 using SmartcardInterfaceTool.ImageProvider;
+using SmartcardInterfaceTool.SmartCard;
 
 namespace SmartcardInterfaceTool.CardPortal
 {
@@ -54,11 +55,11 @@ namespace SmartcardInterfaceTool.CardPortal
         private List<string> _laundryTypes = new List<string> { "Vended", "OPL" };
         private List<(string AccountID, CardImage Image)> _setups = new List<(string, CardImage)>
         {
-            ("10", Setup("S1", "LG vended prices", "LG", "Vended", "alice", 0xC5)),
-            ("10", Setup("S2", "LG OPL cycles", "LG", "OPL", "admin", 0xC5)),
-            ("10", Setup("S3", "Maytag vended prices", "Maytag", "Vended", "alice", 0xB9)),
-            ("20", Setup("S4", "LG pier prices", "LG", "Vended", "bob", 0xC5)),
-            ("20", Setup("S5", "Wascomat pier setup", "Wascomat", "Vended", "bob", 0xC8))
+            ("10", Setup("S1", "LG vended prices", "LG", "Vended", "alice", CardType.SetupCardTypeID.LGMachineSetupCard)),
+            ("10", Setup("S2", "LG OPL cycles", "LG", "OPL", "admin", CardType.SetupCardTypeID.LGMachineSetupCard)),
+            ("10", Setup("S3", "Maytag vended prices", "Maytag", "Vended", "alice", CardType.SetupCardTypeID.MaytagGen2SetupCard)),
+            ("20", Setup("S4", "LG pier prices", "LG", "Vended", "bob", CardType.SetupCardTypeID.LGMachineSetupCard)),
+            ("20", Setup("S5", "Wascomat pier setup", "Wascomat", "Vended", "bob", CardType.SetupCardTypeID.WascomatGen7SetupCard))
         };
 
         /// <summary>
@@ -83,9 +84,9 @@ namespace SmartcardInterfaceTool.CardPortal
             return app;
         }
 
-        private static CardImage Setup(string id, string name, string make, string laundryType, string user, byte cardType)
+        private static CardImage Setup(string id, string name, string make, string laundryType, string user, CardType.SetupCardTypeID cardType)
         {
-            byte[] data = { cardType, 0x00, 0x01, 0x90, 0x00 };
+            byte[] data = { (byte)cardType, 0x00, 0x01, 0x90, 0x00 };
             return new CardImage
             {
                 CardImageID = id,
@@ -93,7 +94,7 @@ namespace SmartcardInterfaceTool.CardPortal
                 MachineTypeName = make + " washer",
                 MachineMake = make,
                 LaundryType = laundryType,
-                CardTypeID = cardType.ToString("X2"),
+                CardTypeID = ((byte)cardType).ToString("X2"),
                 CreateUser = user,
                 CreateTime = new DateTime(2026, 1, 5),
                 NumberOfRecords = 1,
